@@ -64,7 +64,7 @@ namespace RaldeNex.Rebates
                     },
                     ManualValueInputRequired = src.ManualValueInputRequired,
                     MaxCreditScore = src.MaxCreditScore,
-                    MaxTerm = src.MaxTerm,
+                    MaxTerm = src.MaxTerm == null ? null : src.MaxTerm.Select(f => new SELRIVEXTransactionTypeMaxTerm() { Type = f.Type, Term = f.Term, MinTerm = f.MinTerm }).ToArray(),
                     MaxValue = src.MaxValue,
                     MaxValues = src.MaxValues == null ? null : new SELRIVEXLeaseRetailTypeValue()
                     {

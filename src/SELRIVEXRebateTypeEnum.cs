@@ -13,6 +13,8 @@ namespace RaldeNex.Rebates
         CCRInc = 2,
         Cash = 3,
         Certificate = 4,
-        APR = 5
+        APR = 5,
+        Lease = 6,
+        CashOrLease = 7
     }
 }
