@@ -1,6 +1,7 @@
 // A stand-in for SQL Server, which cannot run here: a small TDS responder on 127.0.0.1 that answers
 // every SQL batch or RPC with the tables of the DataSet it was given, one result set per table, in
-// order. No SQL parsing, no TLS, no authentication, and no data of its own.
+// order, with columns of type Byte, Int16, Int32, Double, DateTime or String. No SQL parsing, no TLS,
+// no authentication, and no data of its own.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -28,11 +29,9 @@ namespace Stubs
             new Thread(Accept) { IsBackground = true }.Start();
         }
 
-        public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
-
         public string ConnectionString
         {
-            get { return "Data Source=127.0.0.1," + Port + ";User ID=any;Password=any;Encrypt=false;Pooling=false"; }
+            get { return "Data Source=127.0.0.1," + ((IPEndPoint)listener.LocalEndpoint).Port + ";User ID=any;Password=any;Encrypt=false;Pooling=false"; }
         }
 
         public void Dispose()
@@ -183,8 +182,6 @@ namespace Stubs
         {
             var m = new MemoryStream();
             var w = new BinaryWriter(m);
-            if (data.Tables.Count == 0)
-                w.Write(Done(0x0010, 0xC1, 0));
             for (int t = 0; t < data.Tables.Count; t++)
             {
                 var table = data.Tables[t];
@@ -227,9 +224,6 @@ namespace Stubs
                 case TypeCode.Byte: w.Write((byte)0x26); w.Write((byte)1); break;
                 case TypeCode.Int16: w.Write((byte)0x26); w.Write((byte)2); break;
                 case TypeCode.Int32: w.Write((byte)0x26); w.Write((byte)4); break;
-                case TypeCode.Int64: w.Write((byte)0x26); w.Write((byte)8); break;
-                case TypeCode.Boolean: w.Write((byte)0x68); w.Write((byte)1); break;
-                case TypeCode.Single: w.Write((byte)0x6D); w.Write((byte)4); break;
                 case TypeCode.Double: w.Write((byte)0x6D); w.Write((byte)8); break;
                 case TypeCode.DateTime: w.Write((byte)0x6F); w.Write((byte)8); break;
                 case TypeCode.String:
@@ -284,9 +278,6 @@ namespace Stubs
                 case TypeCode.Byte: w.Write((byte)1); w.Write((byte)value); break;
                 case TypeCode.Int16: w.Write((byte)2); w.Write((short)value); break;
                 case TypeCode.Int32: w.Write((byte)4); w.Write((int)value); break;
-                case TypeCode.Int64: w.Write((byte)8); w.Write((long)value); break;
-                case TypeCode.Boolean: w.Write((byte)1); w.Write((bool)value); break;
-                case TypeCode.Single: w.Write((byte)4); w.Write((float)value); break;
                 case TypeCode.Double: w.Write((byte)8); w.Write((double)value); break;
             }
         }
