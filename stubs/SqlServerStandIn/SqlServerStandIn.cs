@@ -62,10 +62,9 @@ namespace Stubs
                 using (client)
                 {
                     var stream = client.GetStream();
-                    int type;
-                    while ((type = ReadMessage(stream)) >= 0)
+                    while (true)
                     {
-                        switch (type)
+                        switch (ReadMessage(stream))
                         {
                             case 0x12: Send(stream, PreLoginResponse()); break;
                             case 0x10: Send(stream, LoginResponse()); break;
@@ -82,33 +81,17 @@ namespace Stubs
             finally { lock (clients) clients.Remove(client); }
         }
 
-        // Reads one whole message, packet by packet, and gives its type; -1 when the client is gone.
+        // Reads one whole message, packet by packet, and gives its type; a client that is gone
+        // ends it with an EndOfStreamException.
         static int ReadMessage(Stream stream)
         {
             var header = new byte[8];
-            while (true)
+            do
             {
-                if (!ReadFully(stream, header, 8))
-                    return -1;
-                int length = (header[2] << 8) | header[3];
-                if (!ReadFully(stream, new byte[length - 8], length - 8))
-                    return -1;
-                if ((header[1] & 0x01) != 0)
-                    return header[0];
-            }
-        }
-
-        static bool ReadFully(Stream stream, byte[] buffer, int count)
-        {
-            int read = 0;
-            while (read < count)
-            {
-                int n = stream.Read(buffer, read, count - read);
-                if (n == 0)
-                    return false;
-                read += n;
-            }
-            return true;
+                stream.ReadExactly(header);
+                stream.ReadExactly(new byte[((header[2] << 8) | header[3]) - 8]);
+            } while ((header[1] & 0x01) == 0);
+            return header[0];
         }
 
         static void Send(Stream stream, byte[] body)
