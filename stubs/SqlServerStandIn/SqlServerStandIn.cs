@@ -239,17 +239,6 @@ namespace Stubs
                     }
                     w.Write((uint)0);
                     return;
-                case TypeCode.DateTime:
-                    if (isNull)
-                    {
-                        w.Write((byte)0);
-                        return;
-                    }
-                    var time = (DateTime)value;
-                    w.Write((byte)8);
-                    w.Write((int)(time.Date - SqlEpoch).TotalDays);
-                    w.Write((uint)Math.Round(time.TimeOfDay.Ticks * 300.0 / TimeSpan.TicksPerSecond));
-                    return;
             }
             if (isNull)
             {
@@ -262,6 +251,12 @@ namespace Stubs
                 case TypeCode.Int16: w.Write((byte)2); w.Write((short)value); break;
                 case TypeCode.Int32: w.Write((byte)4); w.Write((int)value); break;
                 case TypeCode.Double: w.Write((byte)8); w.Write((double)value); break;
+                case TypeCode.DateTime:
+                    var time = (DateTime)value;
+                    w.Write((byte)8);
+                    w.Write((int)(time.Date - SqlEpoch).TotalDays);
+                    w.Write((uint)Math.Round(time.TimeOfDay.Ticks * 300.0 / TimeSpan.TicksPerSecond));
+                    break;
             }
         }
 
