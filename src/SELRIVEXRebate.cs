@@ -261,7 +261,7 @@ namespace RaldeNex.Rebates
                             // allowed.
                             foreach (var incmr in this.CCRIncrementals.Where(f => cmps == null || cmps.CompatibilityList.Where(t => t == f.ID).Any()))
                             {
-                                if (incmr.Selected && incmr.Terms != null && incmr.CustomerTypeOK(CustomerTypeID))
+                                if (incmr.Selected && incmr.Terms != null && (incmr.IsGeneric || incmr.CustomerTypeOK(CustomerTypeID)))
                                 {
                                     // An add-on term matches only when it lies inside the base
                                     // term or contains it. Partly overlapping ranges do not match,
@@ -304,7 +304,7 @@ namespace RaldeNex.Rebates
                         {
                             foreach (var incmr in this.CCRIncrementals.Where(f => cmps == null || cmps.CompatibilityList.Where(t => t == f.ID).Any()))
                             {
-                                if (incmr.Selected && incmr.Terms != null && incmr.CustomerTypeOK(CustomerTypeID))
+                                if (incmr.Selected && incmr.Terms != null && (incmr.IsGeneric || incmr.CustomerTypeOK(CustomerTypeID)))
                                 {
                                     var incmrTerm = incmr.Terms.Where(a => a.Start >= Terms[TermIdx].Start && a.End <= Terms[TermIdx].End || a.Start <= Terms[TermIdx].Start && a.End >= Terms[TermIdx].End).FirstOrDefault();
                                     if (incmrTerm != null)

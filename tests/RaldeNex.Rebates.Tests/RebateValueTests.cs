@@ -118,6 +118,11 @@ namespace RaldeNex.Rebates.Tests
             rebate.Selected = true;
             rebate.IsGeneric = true;
             Assert.Equal(500m, rebate.GetCCR(0, 8, SELRIVEXRecipientType.Customer));
+            // A generic add-on has no customer types and, like a generic base, counts for any type.
+            rebate.CCRIncrementals[0].IsGeneric = true;
+            rebate.CCRIncrementals[0].CustomerTypes = null;
+            Assert.Equal(new[] { 2 }, rebate.GetSelectedCCRAddOns(0, 8, SELRIVEXRecipientType.Customer, null).Select(a => a.ID));
+            Assert.Equal(550m, rebate.GetTotalTermIndexValue(0, 8, SELRIVEXRecipientType.Customer, null));
 
             rebate.Type = SELRIVEXRebateTypeEnum.Cash;
             Assert.Equal(500m, rebate.GetTotalTermIndexValue(0, 7, SELRIVEXRecipientType.Customer, null));
