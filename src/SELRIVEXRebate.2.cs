@@ -171,7 +171,7 @@ namespace RaldeNex.Rebates
                     Invoice = src.Invoice,
                     VIN = src.VIN,
                     Option = src.Option == null ? null : src.Option.Select(f => f).ToArray(),
-                    ExtraInfo = new SELRIVEXRequestExtraInfo() 
+                    ExtraInfo = src.ExtraInfo == null ? null : new SELRIVEXRequestExtraInfo() 
                     { 
                         ConnectionString = src.ExtraInfo?.ConnectionString, 
                         EnvironmentName = src.ExtraInfo?.EnvironmentName 

@@ -84,7 +84,7 @@ namespace RaldeNex.Rebates
                     Option = src.Option == null ? null : src.Option.Select(f => f).ToArray(),
                     OptionRequired = src.OptionRequired,
                     OptionValue = src.OptionValue == null ? null : src.OptionValue.Select(f => new System.Tuple<bool, System.Collections.Generic.List<System.Tuple<string, bool>>, double?>(f.Item1,
-                    f.Item2.Select(t => new System.Tuple<string, bool>(t.Item1, t.Item2)).ToList(),
+                    f.Item2 == null ? null : f.Item2.Select(t => new System.Tuple<string, bool>(t.Item1, t.Item2)).ToList(),
                     f.Item3)).ToList(),
                     Order = src.Order,
                     Programs = src.Programs == null ? null : src.Programs.Select(f => new SELRIVEXRebateProgram() { Code = f.Code, Excluded = f.Excluded, IsMask = f.IsMask }).ToArray(),

@@ -109,10 +109,10 @@ namespace RaldeNex.Rebates
                     tranfins.Add(tranfin);
                 }
             }
-            foreach (var kv in map_TranFin)
+            foreach (var rebate in rebateMap.Values)
             {
-                var rebate = rebateMap[kv.Key];
-                rebate.SELRIVEXTranFinancials = kv.Value.ToArray();
+                List<SELRIVEXTranFinancial> tranfins = null;
+                rebate.SELRIVEXTranFinancials = map_TranFin.TryGetValue(rebate.ID, out tranfins) ? tranfins.ToArray() : new SELRIVEXTranFinancial[0];
 
                 // Non-CCRInc rebates are reduced to the first lender row; the "_ANY_" lender code
                 // maps to institution ID 0.
@@ -141,9 +141,8 @@ namespace RaldeNex.Rebates
                     }
                     else
                     {
-                        // This branch runs only for a rebate that has a list with no entries; a
-                        // rebate with no rows in this result set never enters the loop and never
-                        // throws.
+                        // A rebate with no rows in this result set has an empty list and stops
+                        // the load here.
                         throw new SELRIVEXRebateException(SELRIVEXRebateException.CodeEnum.NoTransactionFinancialInstitution, $"No TransactionFinancialInstitution record is found for RebateID:{rebate.ID}");
                     }
                 }
