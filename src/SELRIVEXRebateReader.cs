@@ -29,13 +29,12 @@ namespace RaldeNex.Rebates
             while (reader.Read())
             {
                 var r = ToJObject(reader);
-                SELRIVEXRebate rebate = null;
                 // Only the first row for a REBATE_ID is used; duplicate rows are skipped.
-                if (!rebateMap.TryGetValue((int)r.Value<int>("REBATE_ID"), out rebate))
+                if (!rebateMap.TryGetValue(r.Value<int>("REBATE_ID"), out SELRIVEXRebate rebate))
                 {
                     rebate = new SELRIVEXRebate()
                     {
-                        ID = (int)r.Value<int>("REBATE_ID"),
+                        ID = r.Value<int>("REBATE_ID"),
                     };
                     rebateMap.Add(rebate.ID, rebate);
 
@@ -47,27 +46,27 @@ namespace RaldeNex.Rebates
                     // A null certificate value stays null rather than zero, because ToJObject
                     // leaves NULL columns out of the object.
                     rebate.CertificateBaseValue = r["CERTIFICATE_VALUE"] == null ? (decimal?)null : (decimal)r.Value<double>("CERTIFICATE_VALUE");
-                    rebate.Name = (string)r.Value<string>("NAME");
-                    rebate.NameDisplay = (string)r.Value<string>("NAME_DISPLAY");
+                    rebate.Name = r.Value<string>("NAME");
+                    rebate.NameDisplay = r.Value<string>("NAME_DISPLAY");
                     // Certificate rebates always need a manually entered value, whatever
                     // IS_MANUAL_VALUE says.
                     rebate.ManualValueInputRequired = (r.Value<int>("IS_MANUAL_VALUE") != 0) || (rebate.Type == SELRIVEXRebateTypeEnum.Certificate);
                     rebate.defaultValueisEmpty = r.Value<int>("IS_MANUAL_VALUE") == 1;
-                    rebate.StartDate = (DateTime)r.Value<DateTime>("START_DATE");
+                    rebate.StartDate = r.Value<DateTime>("START_DATE");
                     // The stored stop date is inclusive, so it is moved to the last millisecond of
                     // that day; a stop date of 2 March becomes 2 March 23:59:59.999.
-                    rebate.StopDate = ((DateTime)r.Value<DateTime>("STOP_DATE")).AddDays(1).AddMilliseconds(-1);
-                    rebate.RevisionDate = (DateTime)r.Value<DateTime>("REVISION_DATE");
-                    rebate.VehicleStartDate = r["VEHICLE_START_DATE"] == null ? (DateTime?)null : ((DateTime)r.Value<DateTime>("VEHICLE_START_DATE"));
+                    rebate.StopDate = r.Value<DateTime>("STOP_DATE").AddDays(1).AddMilliseconds(-1);
+                    rebate.RevisionDate = r.Value<DateTime>("REVISION_DATE");
+                    rebate.VehicleStartDate = r["VEHICLE_START_DATE"] == null ? (DateTime?)null : r.Value<DateTime>("VEHICLE_START_DATE");
                     // Same inclusive end-of-day shift as StopDate, applied only when a vehicle
                     // stop date is present.
-                    rebate.VehicleStopDate = r["VEHICLE_STOP_DATE"] == null ? (DateTime?)null : ((DateTime)r.Value<DateTime>("VEHICLE_STOP_DATE")).AddDays(1).AddMilliseconds(-1);
+                    rebate.VehicleStopDate = r["VEHICLE_STOP_DATE"] == null ? (DateTime?)null : r.Value<DateTime>("VEHICLE_STOP_DATE").AddDays(1).AddMilliseconds(-1);
                     rebate.AvailableToAll = r.Value<int>("IS_AVAILABLE_TO_ALL") != 0;
                     rebate.Number = r.Value<string>("NUMBER");
                     rebate.IdentCode = r["IDENT_CODE"] == null ? null : r.Value<string>("IDENT_CODE");
                     rebate.CashCanBeUsedAsCCR = r.Value<int>("USE_CASH_AS_CCR") != 0;
                     // EDITED_TS is marked as UTC without converting it.
-                    rebate.UpdateTS = DateTime.SpecifyKind((DateTime)r.Value<DateTime>("EDITED_TS"), DateTimeKind.Utc);
+                    rebate.UpdateTS = DateTime.SpecifyKind(r.Value<DateTime>("EDITED_TS"), DateTimeKind.Utc);
                     rebate.CategoryID = (r["CATEGORY_ID"] == null) ? (int?)null : r.Value<int>("CATEGORY_ID");
                     rebate.SubcategoryID = (r["SUBCATEGORY_ID"] == null) ? (int?)null : r.Value<int>("SUBCATEGORY_ID");
                     // The column holds XML; null or empty text yields no loyalty or conquest
@@ -79,7 +78,7 @@ namespace RaldeNex.Rebates
                     rebate.InfoPurposeOnly = r.Value<int>("IS_INFOONLY") != 0;
                     rebate.IPOValue = r["IPO_VALUE"] == null ? (int?)null : r.Value<int>("IPO_VALUE");
                     rebate.IPOValueType = r["REBATE_IPO_VALUETYPE_ID"] == null ? (DALTEVOInfoPurposeOnlyValueType?)null : (DALTEVOInfoPurposeOnlyValueType)r.Value<int>("REBATE_IPO_VALUETYPE_ID");
-                    rebate.Order = (int)r.Value<int>("ORDER_NO");
+                    rebate.Order = r.Value<int>("ORDER_NO");
                 }
             }
 
@@ -90,11 +89,9 @@ namespace RaldeNex.Rebates
             while (reader.Read())
             {
                 var r = ToJObject(reader);
-                SELRIVEXRebate rebate = null;
-                if (rebateMap.TryGetValue((int)r.Value<int>("REBATE_ID"), out rebate))
+                if (rebateMap.TryGetValue(r.Value<int>("REBATE_ID"), out SELRIVEXRebate rebate))
                 {
-                    List<SELRIVEXTranFinancial> tranfins = null;
-                    if (!map_TranFin.TryGetValue(rebate.ID, out tranfins))
+                    if (!map_TranFin.TryGetValue(rebate.ID, out List<SELRIVEXTranFinancial> tranfins))
                     {
                         tranfins = new List<SELRIVEXTranFinancial>();
                         map_TranFin.Add(rebate.ID, tranfins);
@@ -111,8 +108,7 @@ namespace RaldeNex.Rebates
             }
             foreach (var rebate in rebateMap.Values)
             {
-                List<SELRIVEXTranFinancial> tranfins = null;
-                rebate.SELRIVEXTranFinancials = map_TranFin.TryGetValue(rebate.ID, out tranfins) ? tranfins.ToArray() : new SELRIVEXTranFinancial[0];
+                rebate.SELRIVEXTranFinancials = map_TranFin.TryGetValue(rebate.ID, out List<SELRIVEXTranFinancial> tranfins) ? tranfins.ToArray() : new SELRIVEXTranFinancial[0];
 
                 // Non-CCRInc rebates are reduced to the first lender row; the "_ANY_" lender code
                 // maps to institution ID 0.
@@ -162,12 +158,10 @@ namespace RaldeNex.Rebates
             while (reader.Read())
             {
                 var r = ToJObject(reader);
-                SELRIVEXRebate rebate = null;
                 // Customer types are not loaded for generic rebates.
-                if (rebateMap.TryGetValue((int)r.Value<int>("REBATE_ID"), out rebate) && !rebate.IsGeneric)
+                if (rebateMap.TryGetValue(r.Value<int>("REBATE_ID"), out SELRIVEXRebate rebate) && !rebate.IsGeneric)
                 {
-                    List<SELRIVEXCustomerType> custTypes = null;
-                    if (!map_CustTypes.TryGetValue(rebate.ID, out custTypes))
+                    if (!map_CustTypes.TryGetValue(rebate.ID, out List<SELRIVEXCustomerType> custTypes))
                     {
                         custTypes = new List<SELRIVEXCustomerType>();
                         map_CustTypes.Add(rebate.ID, custTypes);
@@ -175,7 +169,7 @@ namespace RaldeNex.Rebates
 
                     custTypes.Add(new SELRIVEXCustomerType()
                     {
-                        ID = (int)r.Value<int>("MNF_EMPLOYEE_TYPE_ID"),
+                        ID = r.Value<int>("MNF_EMPLOYEE_TYPE_ID"),
                         Recipient = (SELRIVEXRecipientType)r.Value<int>("REBATE_RECIPIENT_ID"),
                         AutoSelect = r.Value<int>("AUTO_SELECT") != 0,
                     });
@@ -194,11 +188,9 @@ namespace RaldeNex.Rebates
             while (reader.Read())
             {
                 var r = ToJObject(reader);
-                SELRIVEXRebate rebate = null;
-                if (rebateMap.TryGetValue((int)r.Value<int>("REBATE_ID"), out rebate))
+                if (rebateMap.TryGetValue(r.Value<int>("REBATE_ID"), out SELRIVEXRebate rebate))
                 {
-                    List<SELRIVEXCertificateCodeQty> certCodeQty = null;
-                    if (!map_CertCodeQty.TryGetValue(rebate.ID, out certCodeQty))
+                    if (!map_CertCodeQty.TryGetValue(rebate.ID, out List<SELRIVEXCertificateCodeQty> certCodeQty))
                     {
                         certCodeQty = new List<SELRIVEXCertificateCodeQty>();
                         map_CertCodeQty.Add(rebate.ID, certCodeQty);
@@ -221,12 +213,11 @@ namespace RaldeNex.Rebates
             if (!reader.NextResult())
                 return null;
             var map_rebateTerms = new Dictionary<int, List<SELRIVEXRebateTerm>>();
-            var map_rebateLeaseRetailType = new Dictionary<int, SELRIVEXLeaseRetailTypeValue>();
+            var map_rebateMaxValues = new Dictionary<int, SELRIVEXLeaseRetailTypeValue>();
             while (reader.Read())
             {
                 var r = ToJObject(reader);
-                SELRIVEXRebate rebate = null;
-                if (rebateMap.TryGetValue((int)r.Value<int>("REBATE_ID"), out rebate))
+                if (rebateMap.TryGetValue(r.Value<int>("REBATE_ID"), out SELRIVEXRebate rebate))
                 {
                     // A row with a value but no transaction type cannot be assigned to any
                     // transaction, so loading stops rather than guessing.
@@ -237,7 +228,7 @@ namespace RaldeNex.Rebates
                     // on the rebate; this relies on the lender result set having been processed
                     // first.
                     SELRIVEXTransactionTypeEnum transactionType = r["TRANSACTION_TYPE_ID"] == null ? rebate.TransactionType : (SELRIVEXTransactionTypeEnum)r.Value<int>("TRANSACTION_TYPE_ID"); // ONLY for OLD Data
-                    SELRIVEXRecipientType receiptType = r["REBATE_RECIPIENT_ID"] == null ? rebate.ReceipientType : (SELRIVEXRecipientType)r.Value<int>("REBATE_RECIPIENT_ID"); // ONLY for OLD Data
+                    SELRIVEXRecipientType recipientType = r["REBATE_RECIPIENT_ID"] == null ? rebate.ReceipientType : (SELRIVEXRecipientType)r.Value<int>("REBATE_RECIPIENT_ID"); // ONLY for OLD Data
 
                     // A term row is kept for lease and retail types always; for other types only
                     // when its range differs from the catch-all 0 to 1000, so a 0..1000 row on a
@@ -246,8 +237,7 @@ namespace RaldeNex.Rebates
                     if (GetLeaseRetailType(rebate.Type) != SELRIVEXLeaseRetailTypeEnum.Unknown || r.Value<int>("TERM_START") != 0 || r.Value<int>("TERM_END") != 1000) // True for valid SELRIVEXRebateTerm for Retail/Lease
                     {
                         // Create SELRIVEXRebateTerm
-                        List<SELRIVEXRebateTerm> terms = null;
-                        if (!map_rebateTerms.TryGetValue(rebate.ID, out terms))
+                        if (!map_rebateTerms.TryGetValue(rebate.ID, out List<SELRIVEXRebateTerm> terms))
                         {
                             terms = new List<SELRIVEXRebateTerm>();
                             map_rebateTerms.Add(rebate.ID, terms);
@@ -269,7 +259,7 @@ namespace RaldeNex.Rebates
                             terms.Add(term);
                         }
                         if (r["VALUE"] != null) // ONLY for Old Data
-                            term.Value[receiptType] = (decimal)r.Value<double>("VALUE");
+                            term.Value[recipientType] = (decimal)r.Value<double>("VALUE");
                     }
 
                     if (GetLeaseRetailType(rebate.Type) == SELRIVEXLeaseRetailTypeEnum.Unknown) // True for SELRIVEXRebate for not Retail/Lease
@@ -284,15 +274,14 @@ namespace RaldeNex.Rebates
                             else
                                 rebate.MaxValue = value;
 
-                            SELRIVEXLeaseRetailTypeValue ltRebate = null;
-                            if (!map_rebateLeaseRetailType.TryGetValue(rebate.ID, out ltRebate))
+                            if (!map_rebateMaxValues.TryGetValue(rebate.ID, out SELRIVEXLeaseRetailTypeValue maxValues))
                             {
-                                ltRebate = new SELRIVEXLeaseRetailTypeValue();
-                                map_rebateLeaseRetailType.Add(rebate.ID, ltRebate);
+                                maxValues = new SELRIVEXLeaseRetailTypeValue();
+                                map_rebateMaxValues.Add(rebate.ID, maxValues);
                             }
                             // Per-transaction maxima are kept on the side and reach the rebate
                             // only when more than one is present.
-                            ltRebate.Add(transactionType, value);
+                            maxValues.Add(transactionType, value);
 
                             // When IS_MANUAL_VALUE is 1 the default shown is zero while the row
                             // value still counts toward the maximum.
@@ -311,7 +300,7 @@ namespace RaldeNex.Rebates
                 var rebate = rebateMap[kv.Key];
                 rebate.Terms = kv.Value.ToArray();
             }
-            foreach (var kv in map_rebateLeaseRetailType)
+            foreach (var kv in map_rebateMaxValues)
             {
                 // A single per-transaction maximum adds nothing beyond MaxValue, so MaxValues is
                 // set only for two or more.
@@ -329,11 +318,9 @@ namespace RaldeNex.Rebates
             while (reader.Read())
             {
                 var r = ToJObject(reader);
-                SELRIVEXRebate rebate = null;
-                if (rebateMap.TryGetValue((int)r.Value<int>("REBATE_ID"), out rebate))
+                if (rebateMap.TryGetValue(r.Value<int>("REBATE_ID"), out SELRIVEXRebate rebate))
                 {
-                    List<SELRIVEXRebateTier> tiers = null;
-                    if (!map_rebateTiers.TryGetValue(rebate.ID, out tiers))
+                    if (!map_rebateTiers.TryGetValue(rebate.ID, out List<SELRIVEXRebateTier> tiers))
                     {
                         tiers = new List<SELRIVEXRebateTier>();
                         map_rebateTiers.Add(rebate.ID, tiers);
@@ -362,11 +349,9 @@ namespace RaldeNex.Rebates
             while (reader.Read())
             {
                 var r = ToJObject(reader);
-                SELRIVEXRebate rebate = null;
-                if (rebateMap.TryGetValue((int)r.Value<int>("REBATE_ID"), out rebate))
+                if (rebateMap.TryGetValue(r.Value<int>("REBATE_ID"), out SELRIVEXRebate rebate))
                 {
-                    List<SELRIVEXTransactionTypeMaxTerm> tranTypeTerms = null;
-                    if (!map_RebateTransactionTypeMaxTerm.TryGetValue(rebate.ID, out tranTypeTerms))
+                    if (!map_RebateTransactionTypeMaxTerm.TryGetValue(rebate.ID, out List<SELRIVEXTransactionTypeMaxTerm> tranTypeTerms))
                     {
                         tranTypeTerms = new List<SELRIVEXTransactionTypeMaxTerm>();
                         map_RebateTransactionTypeMaxTerm.Add(rebate.ID, tranTypeTerms);
@@ -391,8 +376,7 @@ namespace RaldeNex.Rebates
             while (reader.Read())
             {
                 var r = ToJObject(reader);
-                SELRIVEXRebate rebate = null;
-                if (rebateMap.TryGetValue((int)r.Value<int>("REBATE_ID"), out rebate))
+                if (rebateMap.TryGetValue(r.Value<int>("REBATE_ID"), out SELRIVEXRebate rebate))
                 {
                     // This later result set overrides AvailableToAll read from the first result
                     // set.
@@ -414,11 +398,9 @@ namespace RaldeNex.Rebates
             while (reader.Read())
             {
                 var r = ToJObject(reader);
-                SELRIVEXRebate rebate = null;
-                if (rebateMap.TryGetValue((int)r.Value<int>("REBATE_ID"), out rebate))
+                if (rebateMap.TryGetValue(r.Value<int>("REBATE_ID"), out SELRIVEXRebate rebate))
                 {
-                    List<Tuple<bool, List<Tuple<string, bool>>, double?>> options = null;
-                    if (!map_RebateOptions.TryGetValue(rebate.ID, out options))
+                    if (!map_RebateOptions.TryGetValue(rebate.ID, out List<Tuple<bool, List<Tuple<string, bool>>, double?>> options))
                     {
                         options = new List<Tuple<bool, List<Tuple<string, bool>>, double?>>();
                         map_RebateOptions.Add(rebate.ID, options);
@@ -427,7 +409,7 @@ namespace RaldeNex.Rebates
                     options.Add(
                         new Tuple<bool, List<Tuple<string, bool>>, double?>(
                             r.Value<string>("CODE").Contains("&"),
-                            r.Value<string>("CODE").Replace("&", "").Split(';').OrderBy(z => z).Select(t => new Tuple<string, bool>(t.Replace("!", ""), r.Value<int>("IS_EXCLUDED") != 0 || t.StartsWith("!"))).ToList<Tuple<string, bool>>(),
+                            r.Value<string>("CODE").Replace("&", "").Split(';').OrderBy(z => z).Select(t => new Tuple<string, bool>(t.Replace("!", ""), r.Value<int>("IS_EXCLUDED") != 0 || t.StartsWith("!"))).ToList(),
                             (r["VALUE"] == null) ? (double?)null : r.Value<double>("VALUE")
                         )
                     );
