@@ -197,7 +197,7 @@ namespace RaldeNex.Rebates
                 Int32 codeIdx = ValueInt(type);
                 if (this.CertificateBaseValue.HasValue && CertificateCodeQtys != null && codeIdx > -1 && codeIdx < CertificateCodeQtys.Length)
                 {
-                    rebatevalue = (Decimal)CertificateCodeQtys[codeIdx].Qty * CertificateBaseValue.Value;
+                    rebatevalue = CertificateCodeQtys[codeIdx].Qty * CertificateBaseValue.Value;
                 }
             }
             return rebatevalue;
@@ -246,7 +246,7 @@ namespace RaldeNex.Rebates
 
         public List<SELRIVEXRebate> GetSelectedCCRAddOns(Int32 TermIdx, Int32 CustomerTypeID, SELRIVEXRecipientType Recipient, SELRIVEXCompatibilityMatrix[] Compatibility)
         {
-            var ax = new List<SELRIVEXRebate>();
+            var addOns = new List<SELRIVEXRebate>();
             // Generic rebates skip the customer-type check.
             if (this.IsGeneric || CustomerTypeOK(CustomerTypeID))
             {
@@ -269,7 +269,7 @@ namespace RaldeNex.Rebates
                                     var incmrTerm = incmr.Terms.Where(a => a.Start >= Terms[TermIdx].Start && a.End <= Terms[TermIdx].End || a.Start <= Terms[TermIdx].Start && a.End >= Terms[TermIdx].End).FirstOrDefault();
                                     if (incmrTerm != null)
                                     {
-                                        ax.Add(incmr);
+                                        addOns.Add(incmr);
                                         // This overwrites the add-on's own Value with the matched
                                         // term's amount for the recipient, for every transaction
                                         // type.
@@ -282,7 +282,7 @@ namespace RaldeNex.Rebates
                 }
             }
 
-            return ax;
+            return addOns;
         }
 
         public Decimal? GetTotalTermIndexValue(Int32 TermIdx, Int32 CustomerTypeID, SELRIVEXRecipientType Recipient, SELRIVEXCompatibilityMatrix[] Compatibility)
@@ -429,7 +429,7 @@ namespace RaldeNex.Rebates
 			VehicleStartDate = mr["VEHICLE_START_DATE"] == DBNull.Value ? (DateTime?)null : (DateTime?)mr["VEHICLE_START_DATE"];
 			// Same inclusive-end rule as StopDate, applied only when the vehicle stop date column
 			// is not null.
-			VehicleStopDate = mr["VEHICLE_STOP_DATE"] == DBNull.Value ? (DateTime?)null : ((DateTime?)mr["VEHICLE_STOP_DATE"]).HasValue ? ((DateTime?)mr["VEHICLE_STOP_DATE"]).Value.AddDays(1).AddMilliseconds(-1) : (DateTime?)null;
+			VehicleStopDate = mr["VEHICLE_STOP_DATE"] == DBNull.Value ? (DateTime?)null : ((DateTime)mr["VEHICLE_STOP_DATE"]).AddDays(1).AddMilliseconds(-1);
 			AvailableToAll = (Int16)mr["IS_AVAILABLE_TO_ALL"] != 0;
 			Number = (String)mr["NUMBER"];
 			IdentCode = mr["IDENT_CODE"] != DBNull.Value ? (String)mr["IDENT_CODE"] : null;
@@ -445,7 +445,7 @@ namespace RaldeNex.Rebates
             IsDealerSpecific = (Byte)mr["IS_DEALERSPECIFIC"] != 0;
             ValueType = (SELRIVEXRebateValueTypeEnum)(ds.Tables[0].Columns.Contains("VALUE_TYPE_ID")?(Int32)mr["VALUE_TYPE_ID"]:0);
 			InfoPurposeOnly = ds.Tables[0].Columns.Contains("IS_INFOONLY") ? (Byte)mr["IS_INFOONLY"] != 0 : false;
-			IPOValue = ds.Tables[0].Columns.Contains("IPO_VALUE") ? (Int32?)(mr["IPO_VALUE"] == DBNull.Value ? (Int32?)null : (Int32?)mr["IPO_VALUE"]) : (Int32?)null;
+			IPOValue = ds.Tables[0].Columns.Contains("IPO_VALUE") ? (mr["IPO_VALUE"] == DBNull.Value ? (Int32?)null : (Int32?)mr["IPO_VALUE"]) : (Int32?)null;
 			IPOValueType = ds.Tables[0].Columns.Contains("REBATE_IPO_VALUETYPE_ID") ? (mr["REBATE_IPO_VALUETYPE_ID"] == DBNull.Value ? (DALTEVOInfoPurposeOnlyValueType?)null : (DALTEVOInfoPurposeOnlyValueType?)(Int32)mr["REBATE_IPO_VALUETYPE_ID"]) : (DALTEVOInfoPurposeOnlyValueType?)null;
 			Order = (Int32)mr["ORDER_NO"];
 
@@ -634,7 +634,7 @@ namespace RaldeNex.Rebates
                                         // A code containing "&" sets Item1 true, meaning every
                                         // included code must be present. Without "&", any one
                                         // included code is enough.
-                                        var or = ((String)f["CODE"]).Contains("&");
+                                        var allRequired = ((String)f["CODE"]).Contains("&");
                                         // Codes are split on ";" and sorted. A leading "!" or the
                                         // row's IS_EXCLUDED flag marks a code as excluded.
                                         // Example: "&X;!Y" gives X included and Y excluded, with
@@ -642,7 +642,7 @@ namespace RaldeNex.Rebates
                                         var anded = ((String)f["CODE"]).Replace("&", "").Split(';').
                                                     OrderBy(z => z).
                                                     Select(t => new Tuple<String, bool>(t.Replace("!", ""), (Byte)f["IS_EXCLUDED"] != 0 || t.StartsWith("!"))).ToList();
-                                        return new Tuple<bool, List<Tuple<String, bool>>, double?>(or, anded
+                                        return new Tuple<bool, List<Tuple<String, bool>>, double?>(allRequired, anded
                                                     , f["VALUE"] == DBNull.Value ? (Double?)null: (Double?)f["VALUE"]);
                                     }).ToList();
                 // Option lists each code name, including excluded ones. A name that is included in
