@@ -10,9 +10,8 @@ namespace RaldeNex.Rebates
     {
         public int Compare(SELRIVEXRebate x, SELRIVEXRebate y)
         {
-            int result;
             // Mapping the flag to 0/1 makes false sort before true.
-            result = (x.IsGeneric ? 1 : 0).CompareTo(y.IsGeneric ? 1 : 0);
+            int result = (x.IsGeneric ? 1 : 0).CompareTo(y.IsGeneric ? 1 : 0);
             if (result == 0)
                 result = string.Compare(x.Name, y.Name);
             return result;

@@ -81,7 +81,7 @@ namespace RaldeNex.Rebates
                     Name = src.Name,
                     NameDisplay = src.NameDisplay,
                     Number = src.Number,
-                    Option = src.Option == null ? null : src.Option.Select(f => f).ToArray(),
+                    Option = src.Option == null ? null : src.Option.ToArray(),
                     OptionRequired = src.OptionRequired,
                     OptionValue = src.OptionValue == null ? null : src.OptionValue.Select(f => new System.Tuple<bool, System.Collections.Generic.List<System.Tuple<string, bool>>, double?>(f.Item1,
                     f.Item2 == null ? null : f.Item2.Select(t => new System.Tuple<string, bool>(t.Item1, t.Item2)).ToList(),

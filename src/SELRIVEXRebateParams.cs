@@ -95,43 +95,38 @@ namespace RaldeNex.Rebates
                     RegionID = src.RegionID,
                     Date = src.Date,
                     ExpirationOffsetDays = src.ExpirationOffsetDays,
-                    VehicleOwn = src.VehicleOwn == null ? null : new Func<SELRIVEXRebateVehicleOwn>(() =>
+                    // Each owned-vehicle item is rebuilt field by field, so changes to the
+                    // clone's items do not reach the original.
+                    VehicleOwn = src.VehicleOwn == null ? null : new SELRIVEXRebateVehicleOwn()
                     {
-                        // Each owned-vehicle item is rebuilt field by field, so changes to the
-                        // clone's items do not reach the original.
-                        var VehicleOwnsrc = src.VehicleOwn;
-                        return new SELRIVEXRebateVehicleOwn()
+                        Item = src.VehicleOwn.Item == null ? null : src.VehicleOwn.Item.Select
+                        (f => new SELRIVEXRebateVehicleOwnItem()
                         {
-                            Item = VehicleOwnsrc == null ? null : VehicleOwnsrc.Item == null ? null : VehicleOwnsrc.Item.Select
-                            (f => new SELRIVEXRebateVehicleOwnItem()
-                            {
-                                IsLease = f.IsLease,
-                                FinancedBy = f.FinancedBy,
-                                SoldDays = f.SoldDays,
-                                IsTradeIn = f.IsTradeIn,
-                                LeaseEnds = f.LeaseEnds,
-                                MailerReceived = f.MailerReceived,
-                                Make = f.Make,
-                                Model = f.Model,
-                                Year = f.Year
-                            }
-                            )
-                            .ToArray()
-                        };
-
-                    })(),
+                            IsLease = f.IsLease,
+                            FinancedBy = f.FinancedBy,
+                            SoldDays = f.SoldDays,
+                            IsTradeIn = f.IsTradeIn,
+                            LeaseEnds = f.LeaseEnds,
+                            MailerReceived = f.MailerReceived,
+                            Make = f.Make,
+                            Model = f.Model,
+                            Year = f.Year
+                        }
+                        )
+                        .ToArray()
+                    },
                     MSRP = src.MSRP,
                     DestinationCharge = src.DestinationCharge,
                     Invoice = src.Invoice,
                     VIN = src.VIN,
-                    Option = src.Option == null ? null : src.Option.Select(f => f).ToArray(),
+                    Option = src.Option == null ? null : src.Option.ToArray(),
                     ExtraInfo = src.ExtraInfo == null ? null : new SELRIVEXRequestExtraInfo() 
                     { 
-                        ConnectionString = src.ExtraInfo?.ConnectionString, 
-                        EnvironmentName = src.ExtraInfo?.EnvironmentName 
+                        ConnectionString = src.ExtraInfo.ConnectionString, 
+                        EnvironmentName = src.ExtraInfo.EnvironmentName 
                     },
                     NoAvailableToAllDealerCash = src.NoAvailableToAllDealerCash,
-                    RegionIDs = src.RegionIDs == null ? null : src.RegionIDs.Select(f => f).ToArray(),
+                    RegionIDs = src.RegionIDs == null ? null : src.RegionIDs.ToArray(),
                     useInMem = src.useInMem,
                     VehicleEligibility = src.VehicleEligibility
                 };

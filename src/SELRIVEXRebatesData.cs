@@ -8,7 +8,7 @@ namespace RaldeNex.Rebates
 {
 	#pragma warning disable 1591
 
-	[Serializable, ]
+	[Serializable]
 	[System.Runtime.Serialization.DataContractAttribute()]
 	public partial class SELRIVEXRebatesData
 	{
@@ -159,13 +159,13 @@ namespace RaldeNex.Rebates
 				DestinationCharge = src.DestinationCharge,
 				GeneralCompatibilities = src.GeneralCompatibilities == null ? null : src.GeneralCompatibilities.Select(f => new SELRIVEXCompatibilityMatrix
 				{
-					CompatibilityList = f.CompatibilityList == null ? null : f.CompatibilityList.Select(t => t).ToArray(),
+					CompatibilityList = f.CompatibilityList == null ? null : f.CompatibilityList.ToArray(),
 					RebateID = f.RebateID,
 				}).ToArray(),
 				Invoice = src.Invoice,
 				MSRP = src.MSRP,
 				InMem = src.InMem,
-				Package = src.Package == null ? null : src.Package.Select(f => f).ToList(),
+				Package = src.Package == null ? null : src.Package.ToList(),
 				Rebates =  src.Rebates == null ? null : src.Rebates.Select(f => f.DeepClone()).ToArray(),
 				RegionID = src.RegionID,
 				Regions = src.Regions == null ? null : src.Regions.Select(f => new SELRIVEXRebateRegion { RegionID =f.RegionID, Name = f.Name}).ToArray(),

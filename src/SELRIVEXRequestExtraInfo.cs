@@ -5,7 +5,7 @@ namespace RaldeNex.Rebates
 {
 	#pragma warning disable 1591
 
-	[Serializable, ]
+	[Serializable]
 	[System.Runtime.Serialization.DataContractAttribute(Namespace = "http://raldenex/synevio")]
 	[System.Xml.Serialization.XmlRootAttribute(Namespace = "http://raldenex/synevio")]
 	public partial class SELRIVEXRequestExtraInfo
