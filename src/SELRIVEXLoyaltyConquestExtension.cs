@@ -52,16 +52,13 @@ namespace RaldeNex.Rebates
                         && Decimal.TryParse(v.Year, out v1);
 
                     if (result)
-                        switch (fullY == years[0])
-                        {
-                            // A suffix was present, so the year is treated as a lower bound.
-                            case false:
-                                result = v1 >= l;
-                                break;
-                            default:
-                                result = fullY == years[0] && v1 == l;
-                                break;
-                        }
+                    {
+                        // A suffix was present, so the year is treated as a lower bound.
+                        if (fullY != years[0])
+                            result = v1 >= l;
+                        else
+                            result = v1 == l;
+                    }
                 }
                 else
                 {
